@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PanelHelpControl : MonoBehaviour {
+    public Text TextHelp1; 
+    void Start()
+    {
+        RectTransform rt = GetComponent<RectTransform>();
+        Vector2 offsetmin = Vector3.zero;
+        GetComponent<RectTransform>().offsetMax = offsetmin;
+        rt.offsetMin = offsetmin;
+        // Pauses while open; closing sets the scale back to 1.
+        Time.timeScale = 0f;
+        this.transform.localScale = Vector3.one;
+
+        // Looked up each time the panel starts, so it follows the language active then.
+        TextHelp1.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Text.Help1");
+    }
+
+    public void ButtonClose_OnClick()
+    {   
+        gameObject.Recycle();
+        Time.timeScale = 1;
+    }
+}
