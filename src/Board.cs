@@ -37,6 +37,7 @@ internal class Board : MonoBehaviourSingleton<Board>
     /// </summary>
     private int[, ] Cells;
     private List<PikachuControl> ListPikachu;
+    private List<GameObject> ListLine = new List<GameObject>();
 
     private int COL_DISPLAY;
     private int COL_ALL;
@@ -62,6 +63,7 @@ internal class Board : MonoBehaviourSingleton<Board>
     public void Start()
     {
         Init();
+        StartCoroutine(OnlineUtil.CheckConnection(CheckConnectionCallback));
     }
 
     public void Init()
@@ -379,11 +381,13 @@ internal class Board : MonoBehaviourSingleton<Board>
                 for (int x = centre1.X; x < centre2.X; x += Define.CELL_WIDTH)
                 {
                     var go = ObjectPoolExtensions.Spawn(Refap.LineW, ParentTranformPikachu, new Vector3(x, centre1.Y - Define.CELL_HEIGHT / 2));
+                    ListLine.Add(go);
                 }
             else if (centre1.X == centre2.X)
                 for (int y = centre1.Y; y < centre2.Y; y += Define.CELL_HEIGHT)
                 {
                     var go = ObjectPoolExtensions.Spawn(Refap.LineH, ParentTranformPikachu, new Vector3(centre1.X - Define.CELL_WIDTH / 2, y));
+                    ListLine.Add(go);
                 }
             p1 = p2;
         }
@@ -415,6 +419,11 @@ internal class Board : MonoBehaviourSingleton<Board>
     /// </summary>
     public void TriggerLinkDone()
     {
+        foreach (GameObject line in ListLine)
+        {
+            line.Recycle();
+        }
+        ListLine.Clear();
         PikachuControl pc1 = null, pc2 = null;
         foreach (PikachuControl pc in ListPikachu)
         {
@@ -602,7 +611,7 @@ internal class Board : MonoBehaviourSingleton<Board>
 
     private void WatchVideoCallback(ConfirmDialogResult result)
     {
-        if (result == ConfirmDialogResult.YES)
+        if (result == ConfirmDialogResult.Yes)
         {
 
         }
@@ -1558,5 +1567,37 @@ internal class Board : MonoBehaviourSingleton<Board>
     private Point2D findCentre(int i, int j)
     {
         return new Point2D(START_X + i * Define.CELL_WIDTH + (Define.CELL_WIDTH >> 1), START_Y - j * Define.CELL_HEIGHT + (Define.CELL_HEIGHT >> 1));
+    }
+}
+
+internal enum BOARD_STATE
+{
+    NORMAL,
+    DRAW_LINK,
+    GAME_HINT,
+    GAME_BOMB,
+    GAME_WIN,
+    GAME_LOSE
+}
+
+/// <summary>
+/// A cell of the board as [column, row]. A value type, so Board can change the selection points in
+/// place.
+/// </summary>
+public struct Point2D
+{
+    public int X;
+    public int Y;
+
+    public Point2D(int x, int y)
+    {
+        X = x;
+        Y = y;
+    }
+
+    public Point2D(Point2D point)
+    {
+        X = point.X;
+        Y = point.Y;
     }
 }

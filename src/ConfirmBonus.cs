@@ -23,3 +23,11 @@ public class ConfirmBonus : ConfirmDialog
 		ImageRefesh.SetActive(type == BONUS_TYPE.REFESH);
 	}
 }
+
+public enum BONUS_TYPE
+{
+	HINT,
+	BOMB,
+	TIME,
+	REFESH
+}

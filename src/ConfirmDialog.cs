@@ -78,3 +78,15 @@ public class ConfirmDialog : MonoBehaviour
         }
     }
 }
+
+public enum ConfirmDialogType
+{
+    Confirm,
+    YesNo
+}
+
+public enum ConfirmDialogResult
+{
+    Yes,
+    No
+}

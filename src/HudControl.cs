@@ -80,7 +80,7 @@ public class HudControl : MonoBehaviourSingleton<HudControl>
     {
         if (result == ConfirmDialogResult.Yes)
         {
-            Singleton<Player>.Instance.RateStore = RATE.ALREADY;
+            Singleton<Player>.Instance.RateStore = RATE.PENDING;
             RateStore();
             Player.Save();
         }

@@ -11,6 +11,20 @@ public class OnlineController : MonoBehaviourSingleton<OnlineController>
 	const string urlAddScore = hostAddress + "pikachu/addscore.php?";
 	const string urlGetRank = hostAddress + "pikachu/getrank.php?";	
 	const string urlGetInfo = hostAddress + "pikachu/getinfo.php?";
+	static bool infoAsked = false;
+
+	/// <summary>
+	/// The server settings and the country are asked once per run, since GetInfo adds to static lists.
+	/// </summary>
+	void Start()
+	{
+		if (!infoAsked)
+		{
+			infoAsked = true;
+			StartCoroutine(GetInfo());
+			StartCoroutine(OnlineUtil.DetectCountry());
+		}
+	}
 	
 	public IEnumerator AddScore()
 	{

@@ -56,3 +56,5 @@ public class OnlineUtil {
 		yield return null;
 	}
 }
+
+public delegate void CheckConnectionCallback(bool hasConnection);

@@ -143,3 +143,12 @@ public class Scrollable : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// Provides the items a Scrollable lays out: how many, and how each spawned item is filled.
+/// </summary>
+public interface IScrollable
+{
+    int GetAmountItem();
+    void ApplyItem(GameObject go, int type);
+}

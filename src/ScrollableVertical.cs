@@ -66,10 +66,12 @@ public class ScrollableVertical : MonoBehaviour
 
     void SetItemCountFromListItem() 
     {
+        itemCount = GetComponentInParent<IScrollable>().GetAmountItem();
     }
 
     void SetTypetem(GameObject go, int pos) 
     {
+        GetComponentInParent<IScrollable>().ApplyItem(go, pos);
     }
 
 }
