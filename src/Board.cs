@@ -174,9 +174,9 @@ internal class Board : MonoBehaviourSingleton<Board>
             return;
         }
         MonoBehaviourSingleton<SoundManager>.Instance.Play(Refap.SFX_CLICK);
-        // The first click, or clicking the held tile again, sets the first point. Any other click
-        // sets the second point.
-        if (((Point1st.X < 0 && Point1st.Y < 0) || (Point1st.X == Point.X && Point1st.Y == Point.Y)))
+        // The first click sets the first point. Any other click, the held tile included, sets the
+        // second point.
+        if (Point1st.X < 0 && Point1st.Y < 0)
         {
             Point1st = Point;
         }
@@ -184,8 +184,7 @@ internal class Board : MonoBehaviourSingleton<Board>
         {
             Point2st = Point;
         }
-        // A pair is tried only once two points are held. Clicking the same tile twice leaves
-        // Point2st at -1, so nothing is tried.
+        // A pair is tried only once two points are held. The same tile twice finds no path.
         if (Point2st.X > 0 && Point2st.Y > 0)
         {
             List<Point2D> path = checkPath(Cells, Point1st.X, Point1st.Y, Point2st.X, Point2st.Y);
