@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class PanelCollectionDragonBall : MonoBehaviour {
-    void Start()
+    void OnEnable()
     {
         RectTransform rt = GetComponent<RectTransform>();
         Vector2 offsetmin = Vector3.zero;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class PanelHelpControl : MonoBehaviour {
     public Text TextHelp1; 
-    void Start()
+    void OnEnable()
     {
         RectTransform rt = GetComponent<RectTransform>();
         Vector2 offsetmin = Vector3.zero;
@@ -13,7 +13,7 @@ public class PanelHelpControl : MonoBehaviour {
         Time.timeScale = 0f;
         this.transform.localScale = Vector3.one;
 
-        // Looked up each time the panel starts, so it follows the language active then.
+        // Looked up each time the panel opens, so it follows the language active then.
         TextHelp1.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Text.Help1");
     }
 

@@ -6,7 +6,7 @@ public class PanelIAPShopControl : MonoBehaviour, IScrollable {
     public Text TextTittle; 
     public Text TextRemoveAds; 
 
-    void Start()
+    void OnEnable()
     {
         RectTransform rt = GetComponent<RectTransform>();
         Vector2 offsetmin = Vector3.zero;
@@ -14,7 +14,7 @@ public class PanelIAPShopControl : MonoBehaviour, IScrollable {
         rt.offsetMin = offsetmin;
         Time.timeScale = 0f;
         this.transform.localScale = Vector3.one;
-        // Titles are read by key on each start, in the current language.
+        // Titles are read by key on each opening, in the current language.
         TextTittle.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Text.TittleShop");
         TextRemoveAds.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Text.RemoveAds");
     }

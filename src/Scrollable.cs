@@ -18,8 +18,8 @@ public class Scrollable : MonoBehaviour
     float offset;                                           // Distance between 2 items
 
 
-    // Use this for initialization
-    void Start()
+    // Lays out the items on every enable, since OnDisable hands them back to the pool.
+    void OnEnable()
     {
         if (Horizontal)                     //Horizontal
         {

@@ -196,7 +196,7 @@ public static class GameplayScene
         pack.TextAmountTime = Label(root, "TextAmountTime", "");
         pack.TextAmountRefesh = Label(root, "TextAmountRefesh", "");
         pack.TextPercentMore = Label(root, "TextPercentMore", "");
-        pack.TextPrice = Btn(root, "ButtonBuy", "", pack, "ButtonBuy_OnClick").GetComponentInChildren<Text>();
+        pack.TextPrice = Label(Btn(root, "ButtonBuy", null, pack, "ButtonBuy_OnClick").gameObject, "TextPrice", "");
         Asset("Refaps/Component/PackIAP", root);
         return root;
     }
