@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): assets (Sprite, Texture2D, AudioClip, TextAsset), Resources, AudioSource, Animator and WWW.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -14,18 +13,8 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 
-    public class Texture2D : Object
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-
-        public int height { get; }
-    }
+    /// <summary>A blank placeholder for a downloaded image.</summary>
+    public class Texture2D : Object { }
 
     public class AudioClip : Object { }
 
@@ -151,13 +140,9 @@ namespace UnityEngine
                     error = (int)response.StatusCode + " " + response.ReasonPhrase;
                     return;
                 }
-                bytes = body;
                 text = Encoding.UTF8.GetString(body);
                 if (body.Length > 0)
-                {
-                    bool png = body.Length >= 24 && body[0] == 0x89 && body[1] == 'P' && body[2] == 'N' && body[3] == 'G';
-                    texture = png ? new Texture2D(BinaryPrimitives.ReadInt32BigEndian(body.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(body.AsSpan(20))) : new Texture2D(512, 512);
-                }
+                    texture = new Texture2D { name = url };
             }
             catch (Exception e)
             {
@@ -171,9 +156,5 @@ namespace UnityEngine
         public string error { get; }
 
         public Texture2D texture { get; }
-
-        public byte[] bytes { get; } = new byte[0];
-
-        public bool isDone => true;
     }
 }

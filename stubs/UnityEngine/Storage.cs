@@ -74,13 +74,6 @@ namespace UnityEngine
 
         public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), Options);
 
-        public static T FromJson<T>(string json)
-        {
-            object obj = Activator.CreateInstance(typeof(T), true);
-            FromJsonOverwrite(json, obj);
-            return (T)obj;
-        }
-
         /// <summary>Sets the fields the JSON names on the given object itself (no new object is made).</summary>
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {

@@ -89,12 +89,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32
+        Escape = 27
     }
 
     public enum TextAnchor
     {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
+        LowerCenter
     }
 
     public static class Mathf
@@ -114,8 +114,6 @@ namespace UnityEngine
 
         /// <summary>Host.FrameTime scaled by timeScale, fixed at the start of the frame.</summary>
         public static float deltaTime => Host.deltaTime;
-
-        public static float time => (float)Host.time;
     }
 
     public static class Screen
@@ -158,8 +156,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Host.Print(message == null ? "Null" : message.ToString());
 
-        public static void LogWarning(object message) => Log(message);
-
         public static void LogError(object message) => Log(message);
     }
 
@@ -167,12 +163,7 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
 
-        public static void InitState(int seed) => random = new System.Random(seed);
-
         /// <summary>max exclusive.</summary>
         public static int Range(int min, int max) => min < max ? random.Next(min, max) : min;
-
-        /// <summary>max inclusive.</summary>
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 }
