@@ -16,7 +16,7 @@ public static class GameplayScene
         Asset(C + "ConfirmBonus", ConfirmBonus());
         Asset(C + "PanelWin", PanelWin());
         Asset(C + "PanelLose", PanelLose());
-        Asset(C + "PanelPause", PanelWithClose<PanelPauseControl>("PanelPause"));
+        Asset(C + "PanelPause", PanelPause());
         Asset(C + "PanelHelp", PanelHelp());
         Asset(C + "PanelRanking", PanelRanking());
         Asset(C + "PanelCollectionDragonBall", PanelCollection());
@@ -118,6 +118,7 @@ public static class GameplayScene
     {
         GameObject root = Root("PanelWin");
         PanelWinControl control = root.AddComponent<PanelWinControl>();
+        Label(root, "TextWin", "Level clear! Score:");
         control.TextScore = Label(root, "TextScore", "");
         Btn(root, "ButtonNext", "Next", control, "ButtonNext_OnClick");
         return root;
@@ -127,6 +128,7 @@ public static class GameplayScene
     {
         GameObject root = Root("PanelLose");
         PanelLoseControl control = root.AddComponent<PanelLoseControl>();
+        Label(root, "TextLose", "Time is up!");
         Btn(root, "ButtonReplay", "Replay", control, "TriggerLoadSceneGameplay");
         return root;
     }
@@ -136,6 +138,13 @@ public static class GameplayScene
         GameObject root = Root(name);
         T control = root.AddComponent<T>();
         Btn(root, "ButtonClose", null, control, "ButtonClose_OnClick");
+        return root;
+    }
+
+    static GameObject PanelPause()
+    {
+        GameObject root = PanelWithClose<PanelPauseControl>("PanelPause");
+        Label(root, "TextPause", "Paused");
         return root;
     }
 

@@ -12,14 +12,15 @@ public static class Program
     public const string Help =
         "Inputs, one a line:\n" +
         "  C R        click the tile at column C, row R\n" +
-        "  NAME [N]   click a button on screen by name, with or without \"Button\" (e.g. Hint, Close, Yes);\n" +
-        "             the topmost panel wins; N picks the Nth match there (e.g. Buy 3)\n" +
+        "  NAME [N]   click a button by name (with or without \"Button\") or by its label, e.g. Hint,\n" +
+        "             Close, OK; the topmost panel wins; N picks the Nth match there (Buy 3)\n" +
         "  back       press the back key\n" +
         "  yes | no   answer the native dialog (otherwise: the button Yes/No)\n" +
         "  wait N     let N seconds pass\n" +
         "  resume     resume the app (OnApplicationPause(false))\n" +
-        "  help, quit\n" +
-        "Grid: type per cell, .. empty, [..] selected, <..> hinted.";
+        "  ?          this list\n" +
+        "  quit\n" +
+        "Grid: type per cell, .. empty, [..] selected, <..> hint showing.";
 
     public static void Main()
     {
@@ -75,7 +76,7 @@ public static class Program
             Host.RunSeconds(seconds);
             return null;
         }
-        else if (cmd == "help")
+        else if (cmd == "?")
         {
             return Help;
         }
@@ -96,12 +97,13 @@ public static class Program
             int index = 1;
             if (words.Length > 2 || (words.Length == 2 && !int.TryParse(words[1], out index)))
             {
-                return "unknown input: " + line + " (type help)";
+                return "unknown input: " + line + " (type ?)";
             }
             message = ClickButton(words[0], index);
         }
-        // Long enough for links and animations; counted in unscaled frames (a dialog may stop time).
-        Host.RunSeconds(1f);
+        // Unscaled frames (a dialog may stop time): links (0.2 s) and bombs (0.5 s) finish, a hint
+        // (1 s) still shows.
+        Host.RunSeconds(0.8f);
         return message;
     }
 
@@ -123,21 +125,11 @@ public static class Program
         string wanted = Key(name);
         List<GameObject> places = ScreenPrinter.OpenPanels();
         places.Reverse();
-        if (Board.Instance != null && Board.Instance.ParentTranformCanvas != null)
-        {
-            foreach (Transform child in Board.Instance.ParentTranformCanvas)
-            {
-                if (!places.Contains(child.gameObject))
-                {
-                    places.Add(child.gameObject);
-                }
-            }
-        }
-        places.AddRange(Host.Roots.Where(go => go.name != "Canvas"));
+        places.AddRange(Host.Roots);
         foreach (GameObject place in places)
         {
             List<Button> found = place.GetComponentsInChildren<Button>()
-                .Where(b => b.gameObject.activeInHierarchy && Key(b.gameObject.name) == wanted).ToList();
+                .Where(b => b.gameObject.activeInHierarchy && (Key(b.gameObject.name) == wanted || Label(b) == wanted)).ToList();
             if (found.Count == 0)
             {
                 continue;
@@ -150,6 +142,12 @@ public static class Program
             return Host.Click(button) ? null : ScreenPrinter.Name(button.gameObject) + " is greyed";
         }
         return "no button " + name + " on screen";
+    }
+
+    static string Label(Button button)
+    {
+        Text text = button.GetComponentInChildren<Text>();
+        return text == null ? null : text.text.Trim().ToLowerInvariant();
     }
 
     static string Key(string name)

@@ -100,7 +100,7 @@ public static class ScreenPrinter
             }
             string type = pc.Type.ToString("00");
             Animator animator = pc.GetComponent<Animator>();
-            bool hint = animator != null && animator.State == "PikachuHint";
+            bool hint = animator != null && animator.IsPlaying && animator.State == "PikachuHint";
             cells[pc.Point.X, pc.Point.Y] = hint ? "<" + type + ">" : " " + type + " ";
         }
         if (Board.Point1st.X > 0 && Board.Point1st.Y > 0 && cells[Board.Point1st.X, Board.Point1st.Y] != null)
