@@ -2,14 +2,6 @@ using UnityEngine;
 
 public class PanelPauseControl : MonoBehaviour
 {
-    void Start()
-    {
-        RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
-    }
-
     /// <summary>
     /// Pauses on every opening, since the panel is reused from the pool.
     /// </summary>

@@ -5,14 +5,6 @@ public class PanelRankingControl : MonoBehaviourSingleton<PanelRankingControl>
 {
     public Text TextRank;
 
-    void Start()
-    {
-        RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
-    }
-
     /// <summary>
     /// Asks the portal each time the panel opens; the answer comes back through FetchRank.
     /// </summary>

@@ -5,14 +5,6 @@ public class PanelWinControl : MonoBehaviour
 {
     public Text TextScore;
 
-    void Start()
-    {
-        RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
-    }
-
     /// <summary>
     /// Board spawns the panel before it moves the level score into the total, so the score is
     /// read here, when the panel is enabled.

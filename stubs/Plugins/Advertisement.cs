@@ -21,17 +21,17 @@ namespace UnityEngine.Advertisements
         // Stand-in only: false models a network with no video to show.
         public static bool VideoLoaded = true;
 
-        public static bool isInitialized { get; private set; }
+        static bool initialized;
 
-        public static void Initialize(string gameId, bool testMode = false)
+        public static void Initialize(string gameId)
         {
-            isInitialized = true;
+            initialized = true;
             Host.Print("[Ad] Unity Ads initialized for " + gameId);
         }
 
         public static bool IsReady(string placementId = null)
         {
-            return isInitialized && VideoLoaded;
+            return initialized && VideoLoaded;
         }
 
         public static void Show(string placementId, ShowOptions options)
