@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class PanelExitControl : MonoBehaviour, IScrollable {
     public Image image; 
 
-    void Start()
+    void OnEnable()
     {
         Time.timeScale = 0f;
         RectTransform rt = GetComponent<RectTransform>();

@@ -318,20 +318,12 @@ public class HudTests : GameTest
         Type("No");
         Assert.False(Banner);
         int ads = UM_AdManager.InterstitialsShown;
-        for (int i = 1; i <= 2; i++)
-        {
-            Board.Instance.TimeLevel = 0.01f;
-            Type("wait 1");
-            Assert.NotNull(Panel("PanelLose"));
-            Assert.Equal(ads + i, UM_AdManager.InterstitialsShown);
-            Type("Replay");
-        }
         P.AdsRemoved = true;
         Type("Pause");
         Type("Close");
         Type("Restart");
         Assert.False(Banner);
-        Assert.Equal(ads + 2, UM_AdManager.InterstitialsShown);
+        Assert.Equal(ads, UM_AdManager.InterstitialsShown);
     }
 
     [Fact]

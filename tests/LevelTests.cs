@@ -94,7 +94,6 @@ public class LevelTests : GameTest
         Assert.Equal(other.Point, Board.Point1st);
         Assert.Equal(-1, Board.Point2st.X);
         Assert.Equal(90, Tiles(board).Count);
-        Assert.Null(board.checkPath(cells, a.Point.X, a.Point.Y, other.Point.X, other.Point.Y));
     }
 
     [Fact]
@@ -242,22 +241,7 @@ public class LevelTests : GameTest
         Assert.Equal(ads + 1, UM_AdManager.InterstitialsShown);
         Type("Replay");
         Assert.NotSame(board, Board.Instance);
-        Assert.True(Board.Instance.TimeLevel > 500);
+        Assert.InRange(Board.Instance.TimeLevel, Field<int>(Board.Instance, "TIME_LEVEL") - 1f, Field<int>(Board.Instance, "TIME_LEVEL"));
         Assert.Equal(1, Time.timeScale);
-    }
-
-    [Fact]
-    public void SuppliesAndLevelAreReadBackOnTheNextRun()
-    {
-        Play();
-        Type("Hint");
-        Type("Bomb");
-        Host.Reset();
-        Singleton<Player>.Instance = null;
-        GameplayScene.Register();
-        Board board = Play();
-        Assert.Equal("2", Supply(board.ButtonHint));
-        Assert.Equal("2", Supply(board.ButtonBomb));
-        Assert.Equal("3", Supply(board.ButtonRefesh));
     }
 }

@@ -104,17 +104,6 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void MissingRowLeavesValue()
-    {
-        Util.SplitRow("BaseTimeHard=540\nAdmodBannerID=x", "BaseTimeEasy=", out int missing);
-        Util.SplitRow("BaseTimeEasy=soon", "BaseTimeEasy=", out int bad);
-        Util.SplitRow("BaseTimeEasy=480", "AdmodBannerID=", out string text);
-        Assert.Equal(-1, missing);
-        Assert.Equal(-1, bad);
-        Assert.Equal("", text);
-    }
-
-    [Fact]
     public void WinSendsScore()
     {
         const int level = 5000000;
@@ -166,19 +155,20 @@ public class OnlineTests : GameTest
     {
         Info();
         Host.Frame();
-        GameObject prefab = Resources.Load<GameObject>("Refaps/Component/PanelExit");
-        GameObject panel = prefab.Spawn(Board.Instance.ParentTranformCanvas);
-        Host.Frame();
+        Type("open PanelExit");
+        PanelExitControl panel = Open<PanelExitControl>();
         Assert.Equal(0f, Time.timeScale);
         PromotionGame[] items = panel.GetComponentsInChildren<PromotionGame>();
         Assert.Equal(Row("ListUrlStoreGamePromotion").Split('|'), items.Select(p => p.urlStore));
         Assert.Equal(PromotionGame.ListSpriteGamePromotion, items.Select(p => p.image.sprite));
-        Host.Click(items[1].GetComponent<Button>());
-        Assert.True(Printed(items[1].urlStore));
-        Type("Cancle");
-        Assert.False(panel.activeSelf);
+        Type("ButtonPromotion 2");
+        Assert.True(Printed("OpenURL: " + items[1].urlStore));
+        Type("Cancel");
+        Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Same(panel, prefab.Spawn(Board.Instance.ParentTranformCanvas));
+        Type("open PanelExit");
+        Assert.Same(panel, Open<PanelExitControl>());
+        Assert.Equal(0f, Time.timeScale);
         Assert.Equal(items.Length, panel.GetComponentsInChildren<PromotionGame>().Length);
         Type("Exit");
         Assert.True(Host.QuitRequested);

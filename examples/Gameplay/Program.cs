@@ -14,6 +14,7 @@ public static class Program
         "  C R        click the tile at column C, row R\n" +
         "  NAME [N]   click a button by name (with or without \"Button\") or by its label, e.g. Hint,\n" +
         "             Close, OK; the topmost panel wins; N picks the Nth match there (Buy 3)\n" +
+        "  open PanelExit  open the exit panel (a scene outside these scripts does in the game)\n" +
         "  back       press the back key\n" +
         "  yes | no   answer the native dialog (otherwise: the button Yes/No)\n" +
         "  wait N     let N seconds pass\n" +
@@ -79,6 +80,11 @@ public static class Program
         else if (cmd == "?")
         {
             return Help;
+        }
+        else if (cmd == "open" && words.Length == 2 && words[1].Equals("PanelExit", StringComparison.OrdinalIgnoreCase))
+        {
+            // Nothing in the scripts opens the exit panel; in Unity a scene that is not here holds it.
+            ObjectPoolExtensions.Spawn(Resources.Load<GameObject>("Refaps/Component/PanelExit"), Board.Instance.ParentTranformCanvas);
         }
         else if (cmd == "back")
         {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -56,12 +55,9 @@ public static class PortalApp
         });
         app.MapGet("/portal/pikachu/getinfo.php", () =>
             Results.Text(string.Join("\n", File.ReadLines(Path.Combine(AppContext.BaseDirectory, "settings.txt")).Where(l => !l.StartsWith('#'))) + "\n", "text/plain"));
-        app.MapGet("/portal/icons/{name}", (string name) => Results.Bytes(BlankIcon.Value, "image/png"));
-        app.MapGet("/json/", () =>
-        {
-            (string name, string code) = Region();
-            return Results.Json(new Dictionary<string, string> { ["country_name"] = name, ["country_code"] = code });
-        });
+        // A blank placeholder: the game's texture reads no pixels, any body makes one.
+        app.MapGet("/portal/icons/{name}", (string name) => Results.Bytes(new byte[1], "image/png"));
+        app.MapGet("/json/", () => Results.Json(new Dictionary<string, string> { ["country_name"] = Region() }));
         app.MapGet("/", () => Results.Text("OK", "text/plain"));
         return app;
     }
@@ -72,11 +68,11 @@ public static class PortalApp
 
     // The machine's region; without one (invariant culture or globalization) the country of LC_ALL/LANG
     // (en_US.UTF-8 -> US), else the United States; its code stands for the name when ICU cannot name it.
-    static (string Name, string Code) Region()
+    static string Region()
     {
         RegionInfo region = RegionInfo.CurrentRegion;
         if (region.TwoLetterISORegionName != "IV")
-            return (region.EnglishName, region.TwoLetterISORegionName);
+            return region.EnglishName;
         string lang = Environment.GetEnvironmentVariable("LC_ALL");
         if (string.IsNullOrEmpty(lang))
             lang = Environment.GetEnvironmentVariable("LANG") ?? "";
@@ -84,56 +80,11 @@ public static class PortalApp
         string code = at >= 0 && lang.Length >= at + 3 ? lang.Substring(at + 1, 2).ToUpperInvariant() : "US";
         try
         {
-            return (new RegionInfo(code).EnglishName, code);
+            return new RegionInfo(code).EnglishName;
         }
         catch (ArgumentException)
         {
-            return (code == "US" ? "United States" : code, code);
+            return code == "US" ? "United States" : code;
         }
-    }
-
-    // A 512x512 fully transparent RGBA PNG: signature, IHDR, one IDAT of zlib-deflated empty scanlines, IEND.
-    static readonly Lazy<byte[]> BlankIcon = new Lazy<byte[]>(() =>
-    {
-        const int size = 512;
-        var png = new MemoryStream();
-        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-        byte[] header = new byte[13];
-        BigEndian(header, 0, size);
-        BigEndian(header, 4, size);
-        header[8] = 8;
-        header[9] = 6;
-        Chunk(png, "IHDR", header);
-        var data = new MemoryStream();
-        using (var z = new ZLibStream(data, CompressionLevel.Optimal, true))
-            z.Write(new byte[size * (1 + size * 4)]);
-        Chunk(png, "IDAT", data.ToArray());
-        Chunk(png, "IEND", Array.Empty<byte>());
-        return png.ToArray();
-    });
-
-    static void Chunk(Stream s, string type, byte[] data)
-    {
-        byte[] chunk = new byte[data.Length + 12];
-        BigEndian(chunk, 0, data.Length);
-        Encoding.ASCII.GetBytes(type, 0, 4, chunk, 4);
-        data.CopyTo(chunk, 8);
-        uint crc = 0xFFFFFFFF;
-        for (int i = 4; i < chunk.Length - 4; i++)
-        {
-            crc ^= chunk[i];
-            for (int k = 0; k < 8; k++)
-                crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-        }
-        BigEndian(chunk, chunk.Length - 4, (int)~crc);
-        s.Write(chunk);
-    }
-
-    static void BigEndian(byte[] b, int at, int v)
-    {
-        b[at] = (byte)(v >> 24);
-        b[at + 1] = (byte)(v >> 16);
-        b[at + 2] = (byte)(v >> 8);
-        b[at + 3] = (byte)v;
     }
 }

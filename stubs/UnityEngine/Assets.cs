@@ -59,7 +59,12 @@ namespace UnityEngine
         /// <summary>Stand-in only.</summary>
         public bool Paused { get; private set; }
 
-        public void PlayOneShot(AudioClip clip) => Played.Add(clip);
+        /// <summary>Also printed, as the ad and dialog stand-ins print.</summary>
+        public void PlayOneShot(AudioClip clip)
+        {
+            Played.Add(clip);
+            Host.Print("[Sound] " + clip.name);
+        }
 
         public void Pause() => Paused = true;
 
