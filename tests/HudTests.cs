@@ -330,13 +330,12 @@ public class HudTests : GameTest
     public void ClickSoundFollowsSetting()
     {
         Play();
-        AudioSource audio = SoundManager.Instance.GetComponent<AudioSource>();
         Type("ButtonHelp");
-        Assert.Equal("Sounds/ButtonClick", audio.Played.Last().name);
-        int played = audio.Played.Count;
+        Assert.Equal("[Sound] Sounds/ButtonClick", Host.Printed.Last(l => l.StartsWith("[Sound]")));
+        int played = Host.Printed.Count(l => l.StartsWith("[Sound]"));
         Type("Close");
         P.SoundEnable = false;
         Type("ButtonHelp");
-        Assert.Equal(played, audio.Played.Count);
+        Assert.Equal(played, Host.Printed.Count(l => l.StartsWith("[Sound]")));
     }
 }

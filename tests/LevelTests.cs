@@ -109,7 +109,7 @@ public class LevelTests : GameTest
         Assert.False(board.IsNoway(cells));
         Assert.NotNull(board.findCheat(cells));
         Assert.Equal(new[] { 1, 1, 2, 2 }, new[] { cells[1, 5], cells[2, 6], cells[2, 5], cells[1, 6] }.OrderBy(t => t));
-        Assert.Contains(Object.FindObjectOfType<AudioSource>().Played, c => c.name == "Sounds/Refesh");
+        Assert.True(Printed("[Sound] Sounds/Refesh"));
     }
 
     [Fact]
@@ -237,7 +237,7 @@ public class LevelTests : GameTest
         Host.RunSeconds(1);
         Assert.NotNull(Open<PanelLoseControl>());
         Assert.Equal(0, Time.timeScale);
-        Assert.Contains(Object.FindObjectOfType<AudioSource>().Played, c => c.name == "Sounds/Lose");
+        Assert.True(Printed("[Sound] Sounds/Lose"));
         Assert.Equal(ads + 1, UM_AdManager.InterstitialsShown);
         Type("Replay");
         Assert.NotSame(board, Board.Instance);

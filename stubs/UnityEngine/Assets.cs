@@ -53,18 +53,11 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        /// <summary>Stand-in only: every clip PlayOneShot was given.</summary>
-        public List<AudioClip> Played { get; } = new List<AudioClip>();
-
         /// <summary>Stand-in only.</summary>
         public bool Paused { get; private set; }
 
-        /// <summary>Also printed, as the ad and dialog stand-ins print.</summary>
-        public void PlayOneShot(AudioClip clip)
-        {
-            Played.Add(clip);
-            Host.Print("[Sound] " + clip.name);
-        }
+        /// <summary>Printed, as the ad and dialog stand-ins print.</summary>
+        public void PlayOneShot(AudioClip clip) => Host.Print("[Sound] " + clip.name);
 
         public void Pause() => Paused = true;
 
