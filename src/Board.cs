@@ -618,6 +618,12 @@ internal class Board : MonoBehaviourSingleton<Board>
 
     public void ButtonHint_OnClick()
     {
+        // A hint is taken only in NORMAL state: it would reopen clicks during a link or a bomb, and
+        // restart the countdown after a win or a loss.
+        if (BState != BOARD_STATE.NORMAL)
+        {
+            return;
+        }
         if (Player.Instance.AmountHint > 0)
         {
             Player.Instance.AmountHint--;
@@ -633,8 +639,9 @@ internal class Board : MonoBehaviourSingleton<Board>
 
     public void ButtonBomb_OnClick()
     {
-        // A second bomb is refused while one is still in progress.
-        if (BState != BOARD_STATE.GAME_BOMB)
+        // A bomb is taken only in NORMAL state: not while another bomb or a link still needs the
+        // selection points, nor after the game has ended, when no tile may be left to pick.
+        if (BState == BOARD_STATE.NORMAL)
         {
             if (Player.Instance.AmountBomb > 0)
             {
@@ -669,6 +676,11 @@ internal class Board : MonoBehaviourSingleton<Board>
 
     public void ButtonRefesh_OnClick()
     {
+        // During a link a reshuffle would move other tiles under the points still to be removed.
+        if (BState == BOARD_STATE.DRAW_LINK)
+        {
+            return;
+        }
         if (Player.Instance.AmountRefesh > 0)
         {
             Player.Instance.AmountRefesh--;

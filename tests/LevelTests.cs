@@ -66,7 +66,13 @@ public class LevelTests : GameTest
         Assert.Equal(90, Tiles(board).Count);
         Assert.Equal("PikachuPair", first.GetComponent<Animator>().State);
         Assert.Contains(board.ParentTranformPikachu.GetComponentsInChildren<Image>(), IsLine);
+        // Hint, bomb and refresh wait until the link is done.
+        Host.Click(board.ButtonHint);
+        Host.Click(board.ButtonBomb);
+        Host.Click(board.ButtonRefesh);
         Host.RunSeconds(0.15f);
+        Assert.All(new[] { board.ButtonHint, board.ButtonBomb, board.ButtonRefesh }, b => Assert.Equal("3", Supply(b)));
+        Assert.DoesNotContain(first, Tiles(board));
         Assert.Equal(88, Tiles(board).Count);
         Assert.Equal(2, board.ScoreLevel);
         Assert.DoesNotContain(board.ParentTranformPikachu.GetComponentsInChildren<Image>(), IsLine);
@@ -239,6 +245,10 @@ public class LevelTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(Printed("[Sound] Sounds/Lose"));
         Assert.Equal(ads + 1, UM_AdManager.InterstitialsShown);
+        // A hint after the loss is refused, so the countdown does not lose the game again.
+        Type("Hint");
+        Assert.Single(Host.Roots.SelectMany(r => r.GetComponentsInChildren<PanelLoseControl>()));
+        Assert.Equal(3, Player.Instance.AmountHint);
         Type("Replay");
         Assert.NotSame(board, Board.Instance);
         Assert.InRange(Board.Instance.TimeLevel, Field<int>(Board.Instance, "TIME_LEVEL") - 1f, Field<int>(Board.Instance, "TIME_LEVEL"));
