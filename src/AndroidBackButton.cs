@@ -16,6 +16,7 @@ public class AndroidBackButton : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             AdsManager.ShowInterstitialAd();
+            button.onClick.Invoke();
         }
     }
 

@@ -266,9 +266,12 @@ public class HudTests : GameTest
         int ads = UM_AdManager.InterstitialsShown;
         Type("back");
         Assert.Equal(ads + 2, UM_AdManager.InterstitialsShown);
+        Assert.True(Printed("[Sound] Sounds/ButtonClick"));
+        Type("no");
         FindButton("ButtonExit").gameObject.SetActive(false);
         Type("back");
-        Assert.Equal(ads + 3, UM_AdManager.InterstitialsShown);
+        Assert.Equal(ads + 2, UM_AdManager.InterstitialsShown);
+        Assert.Null(MobileNativeDialog.Pending);
     }
 
     [Fact]

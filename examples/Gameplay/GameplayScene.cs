@@ -67,6 +67,7 @@ public static class GameplayScene
             }
             if (name == "Exit")
             {
+                // The back key clicks Exit, whose handler asks through BackKeyConfirmExit.
                 b.gameObject.AddComponent<AndroidBackButton>();
             }
         }
@@ -84,7 +85,6 @@ public static class GameplayScene
         new GameObject("ReignIAP").AddComponent<ReignIAP>();
         new GameObject("OnlineController").AddComponent<OnlineController>();
         new GameObject("AdModAds").AddComponent<AdModAds>();
-        new GameObject("BackKeyConfirmExit").AddComponent<BackKeyConfirmExit>();
     }
     #endregion
 
