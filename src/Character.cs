@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Character
+public class Character : MonoBehaviour
 {
     private StateMachine stateMachine = new StateMachine(); 
 

@@ -23,9 +23,9 @@ public class StateMachine
 
     public void ChangeState(StateDelegate enter, StateDelegate run, StateDelegate exit)
     {
-        // If a state is active, the new delegates are stored and the old state is sent to exiting
-        // first.
-        bool wasRunning = (currentStateMethod != null);
+        // If a state is active and has an exit, the new delegates are stored and the old state is
+        // sent to exiting first. Without an exit the new state enters at once.
+        bool wasRunning = (currentStateMethod != null && this.exit != null);
         if (wasRunning)
         {
             // This must happen before the fields are overwritten, so that the old exit runs, not

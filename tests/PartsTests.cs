@@ -59,12 +59,15 @@ public class PartsTests : GameTest
         {
             machine.Execute();
         }
-        machine.ChangeState(Phase(log, "e3"), Phase(log, "r3"), Phase(log, "x3"));
+        machine.ChangeState(Phase(log, "e3"), Phase(log, "r3"), null);
         for (int i = 0; i < 5; i++)
         {
             machine.Execute();
         }
-        Assert.Equal("e1 e1 r1 r1 x1 x1 e2 e2 r2 x2 x2 e3 e3 r3", string.Join(" ", log));
+        // A state with no exit gives way to the next one at once.
+        machine.ChangeState(Phase(log, "e4"), Phase(log, "r4"), Phase(log, "x4"));
+        machine.Execute();
+        Assert.Equal("e1 e1 r1 r1 x1 x1 e2 e2 r2 x2 x2 e3 e3 r3 e4", string.Join(" ", log));
     }
 
     [Fact]
