@@ -40,7 +40,7 @@ public class OnlineController : MonoBehaviourSingleton<OnlineController>
 		bool reset = false;
 		
 		string hash = Util.Md5Sum (uid+name+level+reset+tableScore + secretKey);
-		string post_url = urlAddScore + "UID=" + uid + "&Name=" + name + "&Level=" + level + "&Reset=" + reset +  "&Table=" + tableScore + "&Hash=" + hash;
+		string post_url = urlAddScore + "UID=" + uid + "&Name=" + System.Uri.EscapeDataString(name) + "&Level=" + level + "&Reset=" + reset +  "&Table=" + tableScore + "&Hash=" + hash;
 
 		// Post the URL to the site and create a download object to get the result.
 		WWW hs_post = new WWW(post_url);
@@ -143,7 +143,7 @@ public class OnlineController : MonoBehaviourSingleton<OnlineController>
 		{
 			Sprite sprite = new Sprite();
 			//Convert Texture To Sprite
-			sprite = Sprite.Create (imageURLWWW.texture, new Rect (0, 0, 512, 512), Vector2.zero);
+			sprite = Sprite.Create (imageURLWWW.texture, new Rect (0, 0, imageURLWWW.texture.width, imageURLWWW.texture.height), Vector2.zero);
 			//Add To List Icon Game Promotion
 			PromotionGame.ListSpriteGamePromotion[id] = sprite;
 		}

@@ -12,6 +12,7 @@ public class OnlineUtil {
 		yield return hs_post; // Wait until the download is done
 		if (hs_post.error != null)
 		{
+			yield break;
 		}
 		
 		SimpleJSON.JSONNode N = SimpleJSON.JSONNode.Parse(hs_post.text);
@@ -47,6 +48,7 @@ public class OnlineUtil {
 				{
 					hasConnection = true;
 				}
+				httpResp.Close();
 			} catch {
 			}
 		}

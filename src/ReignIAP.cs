@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using Reign;
 
 /// <summary>
@@ -51,7 +52,7 @@ public class ReignIAP : MonoBehaviourSingleton<ReignIAP>
         {
             decimal price;
             // If parsing fails, price stays 0.
-            decimal.TryParse(ItemPrices[i], out price);
+            decimal.TryParse(ItemPrices[i], NumberStyles.Number, CultureInfo.InvariantCulture, out price);
             // Every pack is consumable, and this one list is passed to every store below.
             iapIDs[i] = new InAppPurchaseID(PackIAPs[i], price, "$", InAppPurchaseTypes.Consumable);
         }

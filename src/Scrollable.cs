@@ -118,6 +118,8 @@ public class Scrollable : MonoBehaviour
 
                 // Spawn item
                 GameObject mItemSpawn = ObjectPoolExtensions.Spawn(ItemPrefab, gameObject.transform);
+                // The position offsets below assume unit scale.
+                mItemSpawn.transform.localScale = Vector3.one;
                 mIScrollable.GetComponent<IScrollable>().ApplyItem(mItemSpawn, i);
                 // Scale item
                 RectTransform rt = mItemSpawn.GetComponent<RectTransform>();

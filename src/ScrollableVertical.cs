@@ -26,7 +26,7 @@ public class ScrollableVertical : MonoBehaviour
         float ratio = width / rowRectTransform.rect.width;
         float height = rowRectTransform.rect.height * ratio;
         int rowCount = itemCount / columnCount; 
-        if (itemCount % rowCount > 0)
+        if (itemCount % columnCount > 0)
             rowCount++; 
         
         float scrollHeight = height * rowCount; 

@@ -14,7 +14,12 @@ namespace UnityEngine
     }
 
     /// <summary>A blank placeholder for a downloaded image.</summary>
-    public class Texture2D : Object { }
+    public class Texture2D : Object
+    {
+        public int width { get; }
+
+        public int height { get; }
+    }
 
     public class AudioClip : Object { }
 
