@@ -131,20 +131,15 @@ internal class Board : MonoBehaviourSingleton<Board>
 
     private void SpawnPikachu()
     {
-        int x = START_X;
-        int y = START_Y;
-
         var modelPikachu = Resources.Load<GameObject>(Define.HardMode ? "Refaps/Animal/Hard" : "Refaps/Animal/Easy");
 
         //=== change sprite
         int Increasement = ((Define.Game == GAME.DRAGON_BALL_EASY_WP8) ? UnityEngine.Random.Range(0, 55) : (Define.Game == GAME.DRAGON_BALL_HARD_WP8 ? UnityEngine.Random.Range(0, 44) : 0));
 
         // Only cells with a value above 0 get a tile. Type t loads the sprite
-        // "Animal/(t-1+offset)". The x and y values here are counted but never given to the
-        // spawned tile.
+        // "Animal/(t-1+offset)".
         for (int i = 0; i < COL_ALL; i++)
         {
-            y = START_Y;
             for (int j = 0; j < ROW_ALL; j++)
             {
                 if (Cells[i, j] > 0)
@@ -157,9 +152,7 @@ internal class Board : MonoBehaviourSingleton<Board>
                     pikachuControl.Point = new Point2D(i, j);
                     ListPikachu.Add(pikachuControl);
                 }
-                y -= Define.CELL_HEIGHT;
             }
-            x += Define.CELL_WIDTH;
         }
     }
 
@@ -333,10 +326,10 @@ internal class Board : MonoBehaviourSingleton<Board>
                 }
                 break;
             case BOARD_STATE.GAME_WIN:
-                var panelWin = ObjectPoolExtensions.Spawn(Refap.PanelWin, ParentTranformCanvas);
+                ObjectPoolExtensions.Spawn(Refap.PanelWin, ParentTranformCanvas);
                 break;
             case BOARD_STATE.GAME_LOSE:
-                var panelLose = ObjectPoolExtensions.Spawn(Refap.PanelLose, ParentTranformCanvas);
+                ObjectPoolExtensions.Spawn(Refap.PanelLose, ParentTranformCanvas);
                 break;
         }
     }
@@ -347,7 +340,6 @@ internal class Board : MonoBehaviourSingleton<Board>
     /// </summary>
     public void DrawLink(List<Point2D> listPath)
     {
-        int ile = listPath.Count;
         Point2D p1 = listPath[0];
 
         Point2D p2;
@@ -480,7 +472,6 @@ internal class Board : MonoBehaviourSingleton<Board>
             chuaTim = true;
             x = y = -1;
 
-            var step = 0;
             for (int i = 0; i < COL_ALL && chuaTim; i++)
             {
                 for (int j = 0; j < ROW_ALL && chuaTim; j++)
@@ -496,11 +487,6 @@ internal class Board : MonoBehaviourSingleton<Board>
                         x = i;
                         y = j;
 
-                        step++;
-                        if (step > 1)
-                        {
-                            step++;
-                        }
                         i = COL_ALL;
                         j = ROW_ALL;
                     }
