@@ -18,9 +18,8 @@ public class ConfirmDialog : MonoBehaviour
     {
         RectTransform rt = GetComponent<RectTransform>();
         // Zero offsets make the rect match its anchors exactly.
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
+        rt.offsetMax = Vector2.zero;
+        rt.offsetMin = Vector2.zero;
     }
 
     public void Show(string title, string message, ConfirmDialogType type, ConfirmDialogCallback _callback = null)

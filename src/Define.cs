@@ -10,7 +10,7 @@ public class Define
     public static readonly bool HardMode = Game.ToString().Contains("HARD");
     public static readonly int FIX_SCREEN_W = 1920;
     public static readonly int FIX_SCREEN_H = 1080;
-    public static readonly float Ratio = (float) FIX_SCREEN_W * 1 / FIX_SCREEN_H / ((float) Screen.width * 1 / Screen.height);
+    public static readonly float Ratio = (float) FIX_SCREEN_W / FIX_SCREEN_H / ((float) Screen.width / Screen.height);
 
     #region #define ========================================
     public static readonly int MAX_CELL_TYPE = 36;

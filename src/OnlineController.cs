@@ -141,9 +141,8 @@ public class OnlineController : MonoBehaviourSingleton<OnlineController>
 		yield return imageURLWWW;
 		if (imageURLWWW.texture != null ) 
 		{
-			Sprite sprite = new Sprite();
 			//Convert Texture To Sprite
-			sprite = Sprite.Create (imageURLWWW.texture, new Rect (0, 0, imageURLWWW.texture.width, imageURLWWW.texture.height), Vector2.zero);
+			Sprite sprite = Sprite.Create (imageURLWWW.texture, new Rect (0, 0, imageURLWWW.texture.width, imageURLWWW.texture.height), Vector2.zero);
 			//Add To List Icon Game Promotion
 			PromotionGame.ListSpriteGamePromotion[id] = sprite;
 		}

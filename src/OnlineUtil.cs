@@ -16,7 +16,7 @@ public class OnlineUtil {
 		}
 		
 		SimpleJSON.JSONNode N = SimpleJSON.JSONNode.Parse(hs_post.text);
-		string country_name = (string)N["country_name"];
+		string country_name = N["country_name"];
 		if( country_name != null) {
 			Player.Instance.SetCountry(country_name);
 		}

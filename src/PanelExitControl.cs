@@ -11,9 +11,8 @@ public class PanelExitControl : MonoBehaviour, IScrollable {
     {
         Time.timeScale = 0f;
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
+        rt.offsetMax = Vector2.zero;
+        rt.offsetMin = Vector2.zero;
     }
 
     public void ButtonExit_OnClick()

@@ -6,9 +6,8 @@ public class PanelHelpControl : MonoBehaviour {
     void OnEnable()
     {
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
+        rt.offsetMax = Vector2.zero;
+        rt.offsetMin = Vector2.zero;
         // Pauses while open; closing sets the scale back to 1.
         Time.timeScale = 0f;
         this.transform.localScale = Vector3.one;

@@ -9,9 +9,8 @@ public class PanelIAPShopControl : MonoBehaviour, IScrollable {
     void OnEnable()
     {
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
+        rt.offsetMax = Vector2.zero;
+        rt.offsetMin = Vector2.zero;
         Time.timeScale = 0f;
         this.transform.localScale = Vector3.one;
         // Titles are read by key on each opening, in the current language.

@@ -6,9 +6,8 @@ public class PanelLoseControl : MonoBehaviour {
 
 	void Start () {
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 offsetmin = Vector3.zero;
-        GetComponent<RectTransform>().offsetMax = offsetmin;
-        rt.offsetMin = offsetmin;
+        rt.offsetMax = Vector2.zero;
+        rt.offsetMin = Vector2.zero;
 		Time.timeScale = 0f;
 
 

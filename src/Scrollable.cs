@@ -35,7 +35,7 @@ public class Scrollable : MonoBehaviour
             // RownCount must be above zero. Each row gets an equal share of the height, and the
             // item keeps the prefab's aspect ratio. Example: height 300, 3 rows gives rowWidth
             // 100; a 50x80 prefab gives scale 1.25, itemWidth 62.5 and offset about 20.8.
-            float rowWidth = (float)self.rect.height / RownCount;
+            float rowWidth = self.rect.height / RownCount;
             // Scale item
             float scale = rowWidth / mItem.rect.height;
             float itemWidth = mItem.rect.width * scale;
@@ -93,7 +93,7 @@ public class Scrollable : MonoBehaviour
 
             // ColumnCount must be above zero. The item height keeps the prefab's aspect ratio, and
             // offset 0 leaves no gap between rows.
-            float columnWidth = (float)self.rect.width / ColumnCount;
+            float columnWidth = self.rect.width / ColumnCount;
             // Scale item
             float scale = columnWidth / mItem.rect.width;
             float itemHeight = mItem.rect.height * scale;
