@@ -12,15 +12,15 @@ public class ReignIAP : MonoBehaviourSingleton<ReignIAP>
     /// Each product ID is the package name plus a suffix, and must match the ID registered in each
     /// store.
     /// </summary>
-    static readonly string PACK_REFIX = Define.PackageName();
-    public static readonly string PACK_STATER = PACK_REFIX + ".starterpack";
-    public static readonly string PACK_TINY = PACK_REFIX + ".tinypack";
-    public static readonly string PACK_SMALL = PACK_REFIX + ".smallpack";
-    public static readonly string PACK_MEDIUM = PACK_REFIX + ".mediumpack";
-    public static readonly string PACK_LARGE = PACK_REFIX + ".largepack";
-    public static readonly string PACK_XLARGE = PACK_REFIX + ".xlargepack";
-    public static readonly string PACK_HUGE = PACK_REFIX + ".hugepack";
-    public static readonly string PRICE_STATER = "0.99";
+    static readonly string PACK_PREFIX = Define.PackageName();
+    public static readonly string PACK_STARTER = PACK_PREFIX + ".starterpack";
+    public static readonly string PACK_TINY = PACK_PREFIX + ".tinypack";
+    public static readonly string PACK_SMALL = PACK_PREFIX + ".smallpack";
+    public static readonly string PACK_MEDIUM = PACK_PREFIX + ".mediumpack";
+    public static readonly string PACK_LARGE = PACK_PREFIX + ".largepack";
+    public static readonly string PACK_XLARGE = PACK_PREFIX + ".xlargepack";
+    public static readonly string PACK_HUGE = PACK_PREFIX + ".hugepack";
+    public static readonly string PRICE_STARTER = "0.99";
     public static readonly string PRICE_TINY = "1.99";
     public static readonly string PRICE_SMALL = "4.99";
     public static readonly string PRICE_MEDIUM = "9.99";
@@ -31,8 +31,8 @@ public class ReignIAP : MonoBehaviourSingleton<ReignIAP>
     /// PackIAPs and ItemPrices are parallel: index i in one matches index i in the other, and
     /// BuyPack and GetPriceInfo use the same index for both.
     /// </summary>
-    string[] PackIAPs = new string[] { PACK_STATER, PACK_TINY, PACK_SMALL, PACK_MEDIUM, PACK_LARGE, PACK_XLARGE, PACK_HUGE };
-    string[] ItemPrices = new string[] { PRICE_STATER, PRICE_TINY, PRICE_SMALL, PRICE_MEDIUM, PRICE_LARGE, PRICE_XLARGE, PRICE_HUGE };
+    string[] PackIAPs = new string[] { PACK_STARTER, PACK_TINY, PACK_SMALL, PACK_MEDIUM, PACK_LARGE, PACK_XLARGE, PACK_HUGE };
+    string[] ItemPrices = new string[] { PRICE_STARTER, PRICE_TINY, PRICE_SMALL, PRICE_MEDIUM, PRICE_LARGE, PRICE_XLARGE, PRICE_HUGE };
     private string StatusText = string.Empty;
 
     public void Start()

@@ -41,9 +41,9 @@ public class ScrollableVertical : MonoBehaviour
            
             
             // Items come from Spawn under this transform and go back through Recycle rather than
-            // being destroyed. SetTypetem gets the item's index.
+            // being destroyed. SetTypeItem gets the item's index.
             GameObject newItem = itemPrefab.Spawn(transform);
-            SetTypetem(newItem,i);
+            SetTypeItem(newItem,i);
             RectTransform rectTransform = newItem.GetComponent<RectTransform>();
             
             float x = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
@@ -69,7 +69,7 @@ public class ScrollableVertical : MonoBehaviour
         itemCount = GetComponentInParent<IScrollable>().GetAmountItem();
     }
 
-    void SetTypetem(GameObject go, int pos) 
+    void SetTypeItem(GameObject go, int pos) 
     {
         GetComponentInParent<IScrollable>().ApplyItem(go, pos);
     }
